@@ -15,6 +15,8 @@ namespace SceneManagerLib
 	[ComSourceInterfaces("SceneManagerLib._IArtStudioSceneEvents\0\0")]
 	public class ArtStudioSceneClass : IArtStudioScene, ArtStudioScene, _IArtStudioSceneEvents_Event
 	{
+		public virtual extern event _IArtStudioSceneEvents_OnLayerSelectedEventHandler OnLayerSelected;
+
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(1610743808)]
 		public virtual extern void PutRegData([MarshalAs(UnmanagedType.BStr)] string regData, [MarshalAs(UnmanagedType.BStr)] string lcName, int iDays);
@@ -29,6 +31,12 @@ namespace SceneManagerLib
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(1610743810)]
 		public virtual extern bool InitDevice(ulong hwWindow, [MarshalAs(UnmanagedType.BStr)] string strWorkDirectory, bool bDrawWatermark);
+
+		[DispId(1610743811)]
+		public virtual extern bool IsGraphicsLibraryLoaded { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743811)] get; }
+
+		[DispId(1610743812)]
+		public virtual extern IGfx Gfx { [return: MarshalAs(UnmanagedType.Interface)] [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743812)] get; }
 
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(1610743813)]
@@ -61,6 +69,18 @@ namespace SceneManagerLib
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(1610743818)]
 		public virtual extern void ScreenShot(double time, ulong dc, int Width, int Height);
+
+		[DispId(1610743819)]
+		public virtual extern sRectangleF SurfaceWorkArea { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743819)] get; }
+
+		[DispId(1610743820)]
+		public virtual extern double Zoom { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743820)] set; }
+
+		[DispId(1610743821)]
+		public virtual extern bool MaskVisible { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743821)] set; }
+
+		[DispId(1610743822)]
+		public virtual extern bool IsEditAllowed { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743822)] get; }
 
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(1610743823)]
@@ -114,10 +134,25 @@ namespace SceneManagerLib
 		[return: MarshalAs(UnmanagedType.Interface)]
 		public virtual extern ISceneLayer GetLayer(int LayerIndex);
 
+		[DispId(1610743833)]
+		public virtual extern int LayersCount { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743833)] get; }
+
+		[DispId(1610743834)]
+		public virtual extern int SelectedLayerIndex { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743834)] get; [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743834)] set; }
+
+		[DispId(1610743835)]
+		public virtual extern ISceneLayer SelectedLayer { [return: MarshalAs(UnmanagedType.Interface)] [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743835)] get; }
+
+		[DispId(1610743836)]
+		public virtual extern bool ImageExists { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743836)] get; }
+
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(1610743839)]
 		[return: MarshalAs(UnmanagedType.Interface)]
 		public virtual extern ISceneEffect GetBaseEffect([MarshalAs(UnmanagedType.BStr)] string effectName);
+
+		[DispId(1610743840)]
+		public virtual extern int WorkingImageIndex { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743840)] get; }
 
 		/// <summary>
 		/// Returns a device-context handle for the image; UnlockImageCanvas takes no argument, so
@@ -159,6 +194,12 @@ namespace SceneManagerLib
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(1610743848)]
 		public virtual extern void LoadBaseImage([MarshalAs(UnmanagedType.BStr)] string FileName, int RealWidth, int RealHeight);
+
+		[DispId(1610743849)]
+		public virtual extern tagSIZE RealImageInfo { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743849)] get; }
+
+		[DispId(1610743850)]
+		public virtual extern tagSIZE TextureImageInfo { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743850)] get; }
 
 		/// <summary>
 		/// Converts between screen and scene space using the current viewport and screen rectangle.

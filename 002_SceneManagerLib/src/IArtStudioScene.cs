@@ -30,6 +30,12 @@ namespace SceneManagerLib
 		[DispId(1610743810)]
 		bool InitDevice(ulong hwWindow, [MarshalAs(UnmanagedType.BStr)] string strWorkDirectory, bool bDrawWatermark);
 
+		[DispId(1610743811)]
+		bool IsGraphicsLibraryLoaded { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743811)] get; }
+
+		[DispId(1610743812)]
+		IGfx Gfx { [return: MarshalAs(UnmanagedType.Interface)] [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743812)] get; }
+
 		/// <summary>
 		/// DispIds jump here and elsewhere; gaps belong to members not exposed, and renumbering
 		/// breaks the binding.
@@ -61,6 +67,18 @@ namespace SceneManagerLib
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(1610743818)]
 		void ScreenShot(double time, ulong dc, int Width, int Height);
+
+		[DispId(1610743819)]
+		sRectangleF SurfaceWorkArea { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743819)] get; }
+
+		[DispId(1610743820)]
+		double Zoom { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743820)] set; }
+
+		[DispId(1610743821)]
+		bool MaskVisible { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743821)] set; }
+
+		[DispId(1610743822)]
+		bool IsEditAllowed { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743822)] get; }
 
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(1610743823)]
@@ -111,10 +129,25 @@ namespace SceneManagerLib
 		[return: MarshalAs(UnmanagedType.Interface)]
 		ISceneLayer GetLayer(int LayerIndex);
 
+		[DispId(1610743833)]
+		int LayersCount { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743833)] get; }
+
+		[DispId(1610743834)]
+		int SelectedLayerIndex { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743834)] get; [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743834)] set; }
+
+		[DispId(1610743835)]
+		ISceneLayer SelectedLayer { [return: MarshalAs(UnmanagedType.Interface)] [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743835)] get; }
+
+		[DispId(1610743836)]
+		bool ImageExists { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743836)] get; }
+
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(1610743839)]
 		[return: MarshalAs(UnmanagedType.Interface)]
 		ISceneEffect GetBaseEffect([MarshalAs(UnmanagedType.BStr)] string effectName);
+
+		[DispId(1610743840)]
+		int WorkingImageIndex { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743840)] get; }
 
 		/// <summary>
 		/// The returned handle is aliased to wireHDC and stays valid only until UnlockImageCanvas.
@@ -154,6 +187,12 @@ namespace SceneManagerLib
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(1610743848)]
 		void LoadBaseImage([MarshalAs(UnmanagedType.BStr)] string FileName, int RealWidth, int RealHeight);
+
+		[DispId(1610743849)]
+		tagSIZE RealImageInfo { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743849)] get; }
+
+		[DispId(1610743850)]
+		tagSIZE TextureImageInfo { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(1610743850)] get; }
 
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(1610743854)]
