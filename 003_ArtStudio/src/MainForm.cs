@@ -10,7 +10,6 @@ using Pelravik.Windows.Forms;
 
 using SceneManagerLib;
 using ArtStudio.Common;
-using ArtStudio.Serialization;
 using ArtStudio.Notifications;
 using ArtStudio.Managers;
 using ArtStudio.Common.Win32;
@@ -1099,7 +1098,7 @@ namespace ArtStudio
 			ISceneLayer currentLayer = Scene.Instance.SelectedLayer;
 			// Only EditableBitmap layers have a mask. With no layer selected, all nine items are
 			// disabled.
-			enabled = (null!=currentLayer && SceneManagerLib.LayerType.EditableBitmap==currentLayer.TypeId); // Gif image/s don't have mask.
+			enabled = (null!=currentLayer && SceneManagerLib.LayerType.lrFilter==currentLayer.TypeId); // Gif image/s don't have mask.
 
 			foreach (ToolStripItem item in items) {item.Enabled = enabled;}
 		}

@@ -50,10 +50,10 @@ namespace ArtStudio.HUD {
             ReleaseParamsEditor();
 
             switch (iLayer.TypeId) {
-                case LayerType.FilterLayerType:
+                case LayerType.lrFilter:
                     m_ParamsEditor = new FilterLayerParametersEditor();
                     break;
-                case LayerType.SpriteLayerType:
+                case LayerType.lrSprite:
                     m_ParamsEditor = new SpriteLayerParametersEditor();
                     break;
                 default:
@@ -115,11 +115,11 @@ namespace ArtStudio.HUD {
                 // fires the rename notification.
                 tbLayerName.Text = selectedLayer.Name;
                 switch (selectedLayer.TypeId) {
-                    case LayerType.FilterLayerType:
+                    case LayerType.lrFilter:
                         // Filter layers are cast to ISceneFilterLayer to read their effect id.
                         Caption = "Layer type: " + ((selectedLayer as ISceneFilterLayer).EffectId);
                         break;
-                    case LayerType.SpriteLayerType:
+                    case LayerType.lrSprite:
                         Caption = "Layer type: Sprite";
                         break;
                     default:

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using SceneManagerLib;
-using Common;
 using ArtStudio.Common;
 using ArtStudio.HUD;
 

@@ -261,7 +261,7 @@ namespace ArtStudio.Managers {
                 }
             }
             else
-                SaveSceneToFile( SettingsHolder.Instance.LastOpenedProject );
+                SaveSceneToFile( SettingsHolder.Instance.CurrentProjectPath );
         }
         //****************************************************************************************
 		public void SaveSceneToFile(string FileName) {

@@ -32,11 +32,11 @@ namespace ArtStudio.UndoRedo
             // content.
             switch (m_LayerType)
             {
-                case LayerType.enmLayerType_FilterLayer:
+                case LayerType.lrFilter:
                 {
                     m_Dump = new FilterLayerDump(FilterName);
                 } break;
-                case LayerType.enmLayerType_SpriteLayer:
+                case LayerType.lrSprite:
                 {
                     m_Dump = new SpriteLayerDump();
                 }break;
@@ -59,11 +59,11 @@ namespace ArtStudio.UndoRedo
             m_LayerType = SceneLayer.TypeId;
             switch (m_LayerType)
             {
-                case LayerType.enmLayerType_FilterLayer:
+                case LayerType.lrFilter:
                 {
                     m_Dump = new FilterLayerDump(false);
                 } break;
-                case LayerType.enmLayerType_SpriteLayer:
+                case LayerType.lrSprite:
                 {
                     m_Dump = new SpriteLayerDump();
                 } break;

@@ -3,9 +3,7 @@ using System.Drawing;
 using System.IO;
 using ArtStudio.Common;
 using ArtStudio.Managers;
-using ArtStudio.DrawingProcs;
 using ArtStudio.Properties;
-using SettingsData;
 using SceneManagerLib;
 
 namespace ArtStudio.UndoRedo

@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.IO;
 using SceneManagerLib;
+using ArtStudio.Common;
 using ArtStudio.Managers;
 
 namespace ArtStudio.UndoRedo

@@ -26,7 +26,7 @@ namespace ArtStudio.Dialogs.Export
         private PictureBox pictureLogo;
         private GroupBox groupImages;
         private Button btnLoadLogo;
-        private Label label1;
+        protected Label label1;
 
 
         override public ExportParameters Parameters

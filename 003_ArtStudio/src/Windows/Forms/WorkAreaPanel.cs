@@ -9,8 +9,6 @@ using ArtStudio.Managers;
 using ArtStudio.Controls.Workarea;
 using ArtStudio.Common;
 using ArtStudio.Notifications;
-using ArtStudio.Notifications.MaskProcessing;
-using ArtStudio.Notifications.SelectionProcessing;
 
 using SceneManagerLib;
 
@@ -160,13 +158,13 @@ namespace ArtStudio.Windows.Forms
             {
                 switch (Scene.Instance.SelectedLayer.TypeId)
                 {
-                    case LayerType.lyFilter:
+                    case LayerType.lrFilter:
                         FilterLayerAreaEditor FAE = new FilterLayerAreaEditor(this);
                         FAE.MaskChanged += new EventHandler(OnMaskChanged);
                         m_AreaEditor = FAE;
                         m_AreaEditor.Tool = m_Tool;
                         break;
-                    case LayerType.lySprite:
+                    case LayerType.lrSprite:
                         m_AreaEditor = new SpriteLayerAreaEditor(this);
                         break;
                     default:

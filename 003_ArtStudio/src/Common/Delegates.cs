@@ -1,0 +1,4 @@
+namespace ArtStudio.Common.Delegates
+{
+    public delegate void VoidDelegate();
+}
