@@ -59,8 +59,11 @@ namespace Tests
 		{
 			foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
 			{
-				if (answers.Count > 0 && answers[0](form))
-					answers.RemoveAt(0);
+				if (answers.Count == 0) return;
+				// Taken off first: an answer may show the next dialog, answered by a nested call.
+				Func<Form, bool> answer = answers[0];
+				answers.RemoveAt(0);
+				if (!answer(form)) answers.Insert(0, answer);
 			}
 		}
 
@@ -89,7 +92,7 @@ namespace Tests
 			Answer(f =>
 			{
 				if (f.GetType().Assembly != typeof(Form).Assembly) return false;
-				if (texts != null) texts.Add(string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)));
+				if (texts != null) texts.Add((string)f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f));
 				f.DialogResult = result;
 				return true;
 			});
@@ -110,7 +113,24 @@ namespace Tests
 			}
 			T result = default(T);
 			Exception error = null;
-			host.Invoke(new Action(() => { try { result = func(); } catch (Exception e) { error = e; } }));
+			Action call = () => { try { result = func(); } catch (Exception e) { error = e; } };
+			if (!host.InvokeRequired)
+				call();
+			else
+			{
+				WaitHandle done = host.BeginInvoke(call).AsyncWaitHandle;
+				if (!done.WaitOne(TimeSpan.FromSeconds(60)))
+				{
+					// Cancels the dialogs left open, so that the next tests find the program idle.
+					host.BeginInvoke(new Action(() =>
+					{
+						answers.Clear();
+						foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) f.DialogResult = DialogResult.Cancel;
+					}));
+					done.WaitOne(TimeSpan.FromSeconds(10));
+					throw new TimeoutException("A dialog was not answered.");
+				}
+			}
 			if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
 			return result;
 		}
@@ -151,6 +171,19 @@ namespace Tests
 				}
 				return form;
 			}
+		}
+
+		/// <summary>
+		/// Opens the sample project afresh, discarding the current scene and its history.
+		/// </summary>
+		public static void OpenSample()
+		{
+			Form.ToString();
+			Ui.Run(() =>
+			{
+				ArtStudio.Common.Singleton<ArtStudio.Managers.SceneManager>.Instance.FreeScene();
+				ArtStudio.Common.Singleton<ArtStudio.Managers.SceneManager>.Instance.LoadSceneFromFile(SamplePath);
+			});
 		}
 
 		/// <summary>

@@ -1237,7 +1237,8 @@ namespace ArtStudio
 				// StartupPath\samples\<Data>.
 				case HtmlResultType.OpenSampleProject:	ArtStudio.Common.Singleton<SceneManager>.Instance.LoadSceneFromFile(System.IO.Path.Combine(Application.StartupPath, 
                                                                                                                                                            System.IO.Path.Combine("samples", result.Data))); break;
-				case HtmlResultType.Navigate:			System.Diagnostics.Process.Start(Properties.Resources.AWSite); break;
+				// As in OnHelp, a failure to start a browser is ignored.
+				case HtmlResultType.Navigate:			try {System.Diagnostics.Process.Start(Properties.Resources.AWSite);} catch {} break;
 				// NewProject and any unrecognised result both clear the scene.
 				case HtmlResultType.NewProject:
 				default:								ArtStudio.Common.Singleton<SceneManager>.Instance.ClearScene(); break;

@@ -46,7 +46,7 @@ namespace SceneManagerLib
 		private double m_Zoom = 100;
 		private int m_W, m_H, m_Dx, m_Dy;
 		private sRectangleF m_Surface;
-		private bool m_MaskVisible;
+		private bool m_MaskVisible = true; // shown until hidden, as the program's toggle starts checked
 
 		private SceneRenderParams m_Params;
 		private Bitmap m_Back;

@@ -112,7 +112,9 @@ namespace ArtStudio.HUD {
 
                 // Setting Text raises TextChanged. Because a programmatic assignment leaves
                 // Modified false, OnLayerNameChanged registers no undo action for it, but it still
-                // fires the rename notification.
+                // fires the rename notification. mono keeps Modified through the assignment, so it
+                // is cleared first.
+                tbLayerName.Modified = false;
                 tbLayerName.Text = selectedLayer.Name;
                 switch (selectedLayer.TypeId) {
                     case LayerType.lrFilter:

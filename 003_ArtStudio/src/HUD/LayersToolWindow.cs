@@ -230,6 +230,9 @@ namespace ArtStudio.HUD
 			lbLayers.Items.RemoveAt(notification.OldPosition);
 			lbLayers.Items.Insert(notification.NewPosition, item);
 			lbLayers.DropIndex = -1;
+			// Cleared first: the scene may already hold this index, or the row may keep its index
+			// while its layer changed, and the panels follow only a change of the selection.
+			lbLayers.SelectedIndex = -1;
 			lbLayers.SelectedIndex = notification.NewPosition;
 			lbLayers.EndUpdate();
 			lbLayers.Invalidate();
@@ -247,6 +250,8 @@ namespace ArtStudio.HUD
 		private void OnLayerAdded(object sender, LayerAddedNotification notification)
 		{
 			lbLayers.Items.Insert(notification.LayerIndex, new ArtStudio.Controls.LayerItem(notification.LayerName));
+			// Cleared first, as in OnLayerMoved.
+			lbLayers.SelectedIndex = -1;
 			lbLayers.SelectedIndex = notification.LayerIndex;
 			lbLayers.DropIndex = -1;
 			lbLayers.Invalidate();

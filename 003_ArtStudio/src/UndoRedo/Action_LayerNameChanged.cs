@@ -21,7 +21,9 @@ namespace ArtStudio.UndoRedo
             Control control = (Control)Singleton<UndoRedoManager>.Instance.GetLayerNameTextBox();
             TextBox text = control as TextBox;
             
-            text.Text = m_OldName;
+            // The text box shows the selected layer; another layer's name goes to the list.
+            if (m_LayerIndex == Scene.Instance.SelectedLayerIndex) text.Text = m_OldName;
+            else Singleton<NotificationManager>.Instance.Fire(this, new LayerNameChangedNotification(m_LayerIndex, m_OldName));
         }
 
         override protected void RedoSetControlValue()
@@ -29,7 +31,8 @@ namespace ArtStudio.UndoRedo
             Control control = (Control)Singleton<UndoRedoManager>.Instance.GetLayerNameTextBox();
             TextBox text = control as TextBox;
 
-            text.Text = m_NewName;
+            if (m_LayerIndex == Scene.Instance.SelectedLayerIndex) text.Text = m_NewName;
+            else Singleton<NotificationManager>.Instance.Fire(this, new LayerNameChangedNotification(m_LayerIndex, m_NewName));
         }
 
         public Action_LayerNameChanged(int LayerIndex, string strOldName, string strNewName)

@@ -117,8 +117,8 @@ namespace ArtStudio.UndoRedo
             {
                 Lock();
 
-                while( value > m_iCurrentAction) { Redo(); }
-                while( value < m_iCurrentAction) { Undo(); }
+                while( value > m_iCurrentAction && CanRedo) { Redo(); }
+                while( value < m_iCurrentAction && CanUndo) { Undo(); }
 
                 Unlock();
             }
@@ -257,10 +257,12 @@ namespace ArtStudio.UndoRedo
             m_Actions.Clear();
 
             m_iCurrentAction = -1;
+            m_iSavedOnAction = -1;
 
             m_MaskDumper.ForceReset();
 
             Utils.FullCollect();
+            OnActionProceed();
         }
 
         public void SetCurrentStateAsSaved()

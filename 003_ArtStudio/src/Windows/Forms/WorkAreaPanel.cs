@@ -121,6 +121,8 @@ namespace ArtStudio.Windows.Forms
 
         private void OnToolSelected(object sender, ToolSelectedNotification notification)
         {
+            // Kept for the editor being made: it offers its tools before it is set here.
+            m_Tool = notification.Tool;
             if (m_AreaEditor != null)
             {
                 m_AreaEditor.Tool = notification.Tool;
@@ -174,6 +176,8 @@ namespace ArtStudio.Windows.Forms
             else
             {
                 m_AreaEditor = new LayerAreaEditorBase(this);
+                // Carries the tool on to the next filter editor, as FreeAreaEditor takes it back.
+                m_AreaEditor.Tool = m_Tool;
             }
         }
 
