@@ -19,12 +19,12 @@ namespace ArtStudio.Dialogs.Export
         private NumericUpDown numFps;
         private GroupBox groupDuration;
         private NumericUpDown numDuration;
-        private CheckBox chkLoop;
+        protected CheckBox chkLoop;
 
         override public ExportParameters Parameters
         {
             get {
-                ExportParameters pars = new ExportParameters(ExportTarget.Gif);
+                ExportParameters pars = new ExportParameters(Target);
                 pars.SetParameter("path", Path);
                 pars.SetParameter("width", (int)numWidth.Value);
                 pars.SetParameter("height", (int)numHeight.Value);
@@ -34,6 +34,8 @@ namespace ArtStudio.Dialogs.Export
                 return pars;
             }
         }
+
+        virtual protected ExportTarget Target { get { return ExportTarget.Gif; } }
 
         override protected string FileFilter { get { return "GIF animations (*.gif)|*.gif"; } }
 
