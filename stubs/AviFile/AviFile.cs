@@ -47,10 +47,6 @@ namespace AviFile {
 
 		/// <summary>Adds the (only) video stream; <paramref name="firstFrame"/> is written as frame 1.</summary>
 		public VideoStream AddVideoStream(bool compress, double frameRate, Bitmap firstFrame, Control owner) {
-			if (closed) throw new ObjectDisposedException(nameof(AviManager));
-			if (stream != null) throw new InvalidOperationException("Only one video stream is supported.");
-			if (firstFrame == null) throw new ArgumentNullException(nameof(firstFrame));
-			if (!(frameRate > 0) || double.IsInfinity(frameRate)) throw new ArgumentOutOfRangeException(nameof(frameRate));
 			var s = new VideoStream(this, firstFrame.Width, firstFrame.Height, frameRate);
 			WriteHeaders(s);
 			stream = s;
@@ -85,7 +81,6 @@ namespace AviFile {
 		}
 
 		internal void WriteFrame(byte[] dib) {
-			if (closed) throw new ObjectDisposedException(nameof(AviManager));
 			if (file.Position + 8 + dib.Length + 8 + 16L * (index.Count + 1) > uint.MaxValue)
 				throw new IOException("The AVI file would exceed 4 GB.");
 			index.Add(new KeyValuePair<uint, uint>((uint)(file.Position - moviStart), (uint)dib.Length));
@@ -129,7 +124,6 @@ namespace AviFile {
 
 		/// <summary>Appends a frame; it must have the same size as the stream's first frame.</summary>
 		public void AddFrame(Bitmap frame) {
-			if (frame == null) throw new ArgumentNullException(nameof(frame));
 			if (frame.Width != Width || frame.Height != Height)
 				throw new VideoStreamFormatException($"The frame is {frame.Width}x{frame.Height} but the video stream is {Width}x{Height}.");
 			var dib = new byte[FrameSize];
