@@ -12,6 +12,10 @@ cp -r "$here/003_ArtStudio/bin/Debug/net48/." "$run/"
 cp "$here/stubs/SceneManager/bin/Debug/net48/Interop.SceneManagerLib.dll" "$run/"
 cp -r "$here/stubs/SceneManager/Effects" "$here/stubs/SceneManager/awtpl.dat" "$run/"
 cp "$here/stubs/WebBrowser/bin/Debug/net48/mono-webkit.dll" "$run/"
+# The program works in its own folder: a project is handed on by its full path.
+if [ $# -gt 0 ]; then
+  set -- "$(realpath -m -- "$1")" "${@:2}"
+fi
 export TEMP="${TEMP:-/tmp}" MONO_BROWSER_ENGINE=webkit
 if [ -n "${DISPLAY:-}" ]; then
   exec mono "$run/ArtStudio.exe" "$@"

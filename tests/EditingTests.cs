@@ -358,7 +358,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void LayerAddRemove_RestoresADeletedFilterLayerWithEffectValuesAndMask()
+		public void LayerAddRemove_RestoresADeletedFilterWithEffectValuesAndMask_AndASpriteWithItsImage()
 		{
 			App.OpenSample();
 			Ui.Run(() =>
@@ -375,6 +375,11 @@ namespace Tests
 				Assert.Equal("Glow,Ball|brightness|0.7", Names() + "|" + ((ISceneFilterLayer)S.GetLayer(0)).EffectId + "|" + S.GetLayer(0).GetParameter(0).GetValueString());
 				Assert.Equal(0, S.SelectedLayerIndex);
 				Assert.Equal(mask, new[] { MaskAt(60, 50), MaskAt(300, 220) });
+				History.RegisterAction(new Action_LayerAddRemove(1));
+				Assert.Equal("Glow", Names());
+				History.Undo();
+				// The sample's sprite image is read again from the file it names: the red disc.
+				Assert.Equal("Glow,Ball|200,40,248,88|0", Names() + "|" + Rect(1) + "|" + GreenAt(224, 64));
 			});
 		}
 
@@ -425,9 +430,9 @@ namespace Tests
 				matrix.Tools = new List<AreaTool> { AreaTool.None, AreaTool.Paint, AreaTool.Erase };
 				matrix.Tools = new List<AreaTool> { AreaTool.Hand };
 				matrix.Tools = new List<AreaTool> { AreaTool.None, AreaTool.Paint, AreaTool.Erase };
-				Assert.Equal("Hand,None", string.Join(",", chosen)); // the last offered in enum order
-				Mouse(matrix, "Up", 75, 25);
-				Assert.Equal(AreaTool.Paint, matrix.SelectedTool);
+				Assert.Equal("Hand,Paint", string.Join(",", chosen)); // the first offered in enum order
+				Mouse(matrix, "Up", 25, 75);
+				Assert.Equal(AreaTool.Erase, matrix.SelectedTool);
 				matrix.Tools = new List<AreaTool>();
 				Assert.Equal(AreaTool.Hand, matrix.SelectedTool);
 			});

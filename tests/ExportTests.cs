@@ -51,6 +51,7 @@ namespace Tests
 			{
 				Control c = dialog.Controls.Find((string)values[i], true)[0];
 				if (c is CheckBox) ((CheckBox)c).Checked = (bool)values[i + 1];
+				else if (c is TextBox) c.Text = (string)values[i + 1];
 				else ((NumericUpDown)c).Value = Convert.ToDecimal(values[i + 1]);
 			}
 			return (T)dialog;
@@ -158,8 +159,10 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ScreenSaver_WritesTheScrWithTheChosenLogo_AndDeletesTheLogoFile()
+		public void ScreenSaver_WritesTheScrWithTheChosenLogoAndSound_AndDeletesTheLogoFile()
 		{
+			string sound = Out("sound.wav");
+			File.WriteAllBytes(sound, new byte[] { 82, 73, 70, 70, 0, 1, 2 });
 			ExportParameters parameters = Ui.Run(() =>
 			{
 				ScrDialog dialog = Dialog<ScrDialog>();
@@ -169,19 +172,21 @@ namespace Tests
 					using (Graphics g = Graphics.FromImage(logo)) g.Clear(Color.Red);
 					((PictureBox)dialog.Controls.Find("pictureLogo", true)[0]).Image = new Bitmap(logo, new Size(64, 64));
 				}
-				return Fill<ScrDialog>(dialog, Out("saver.scr"), new object[0]).Parameters;
+				return Fill<ScrDialog>(dialog, Out("saver.scr"), new object[] { "tbxAudio", sound }).Parameters;
 			});
 			string logoFile = parameters["logo"];
-			using (Bitmap logo = new Bitmap(new MemoryStream(File.ReadAllBytes(logoFile))))
+			Ui.Run(() => Singleton<SceneManager>.Instance.ExportScene(parameters));
+			string[] lines = File.ReadAllText(Out("saver.scr")).Split('\n');
+			Assert.Contains("ScreenSaver=1", lines);
+			Assert.Contains("OutFile=" + Out("saver.scr"), lines);
+			Assert.False(File.Exists(logoFile));
+			Func<string, byte[]> embedded = name => Convert.FromBase64String(lines.Single(l => l.StartsWith(name + "\t")).Substring(name.Length + 1));
+			using (Bitmap logo = new Bitmap(new MemoryStream(embedded("logo"))))
 			{
 				Assert.Equal(new Size(64, 64), logo.Size);
 				Assert.Equal(Color.Red.ToArgb(), logo.GetPixel(32, 32).ToArgb());
 			}
-			Ui.Run(() => Singleton<SceneManager>.Instance.ExportScene(parameters));
-			string text = File.ReadAllText(Out("saver.scr"));
-			Assert.Contains("\nScreenSaver=1\n", text);
-			Assert.Contains("\nLogoFile=" + logoFile + "\n", text);
-			Assert.False(File.Exists(logoFile));
+			Assert.Equal(File.ReadAllBytes(sound), embedded("sound"));
 		}
 
 		[Fact]
@@ -263,6 +268,28 @@ namespace Tests
 				first.UnlockBits(d);
 				AssertWatermarked(first);
 			}
+		}
+
+		[Fact]
+		public void ExportDialogs_ExportTheNumberShownWhenOkIsPressed()
+		{
+			Ui.Answer(f =>
+			{
+				if (!(f is AviDialog)) return false;
+				NumericUpDown duration = (NumericUpDown)Fill<AviDialog>(f, null, new object[] { "numWidth", 16, "numHeight", 16, "numFps", 1 }).Controls.Find("numDuration", true)[0];
+				TextBox typed = duration.Controls.OfType<TextBox>().Single();
+				typed.Text = "99999";
+				Assert.Equal(3600, duration.Value);
+				// mono's box takes no edit right after it parsed one: it shows 2 and keeps 3600.
+				typed.Text = "2";
+				f.BeginInvoke(new Action(() => App.Get<Button>(f, "btnOk").PerformClick()));
+				return true;
+			});
+			Ui.AnswerMessage(DialogResult.Cancel); // the save dialog
+			Answer<AviDialog>(Out("typed.avi"), new object[0]);
+			App.Click("tsbExportToVideo");
+			byte[] a = File.ReadAllBytes(Out("typed.avi"));
+			Assert.Equal(2, BitConverter.ToInt32(a, Encoding.ASCII.GetString(a).IndexOf("avih") + 8 + 16));
 		}
 
 		[Fact]

@@ -679,13 +679,16 @@ namespace SceneManagerLib
 		{
 			if (!File.Exists(TemplateSource))
 				return false;
+			pParams.OutFile = FileName;
 			var props = new StringBuilder("\n[properties]\n");
 			foreach (var field in typeof(sSaveMemoryProp).GetFields())
 				props.Append(field.Name).Append('=').Append(field.GetValue(pParams)).Append('\n');
-			pParams.OutFile = FileName;
+			// The logo's and the sound's bytes go in beside the scene's images: the files may be gone after the export.
+			string Embedded(string name, string file) => File.Exists(file) ? name + "\t" + Convert.ToBase64String(File.ReadAllBytes(file)) + "\n" : "";
 			using (var fs = File.Create(FileName))
 			{
-				byte[] template = File.ReadAllBytes(TemplateSource), scene = Encoding.UTF8.GetBytes("\n[scene]\n" + SceneText()), p = Encoding.UTF8.GetBytes(props.ToString());
+				byte[] template = File.ReadAllBytes(TemplateSource), p = Encoding.UTF8.GetBytes(props.ToString()),
+					scene = Encoding.UTF8.GetBytes("\n[scene]\n" + SceneText() + Embedded("logo", pParams.LogoFile) + Embedded("sound", pParams.SoundFile));
 				fs.Write(template, 0, template.Length);
 				fs.Write(scene, 0, scene.Length);
 				fs.Write(p, 0, p.Length);

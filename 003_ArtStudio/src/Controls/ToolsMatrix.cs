@@ -74,6 +74,7 @@ namespace ArtStudio.Controls
                 m_Tools = value;
                 // Falls back to Hand when no cell is enabled.
                 AreaTool firstEnabledTool = AreaTool.Hand;
+                bool firstEnabledFound = false;
                 bool invalidSelection = ! m_Tools.Contains(m_SelectedTool);
                 foreach (ToolCell OneCell in m_Cells)
                 {
@@ -82,11 +83,11 @@ namespace ArtStudio.Controls
 				    {
 					    OneCell.Selected = false;
 				    }
-				    else if (invalidSelection)
+				    else if (invalidSelection && ! firstEnabledFound)
 				    {
-					    // Keeps overwriting, so the last enabled cell in enum order becomes the
-					    // fallback selection.
+					    // Only the first enabled cell in enum order becomes the fallback selection.
 					    firstEnabledTool = OneCell.Tool;
+					    firstEnabledFound = true;
 				    }
                 }
                 if (invalidSelection)

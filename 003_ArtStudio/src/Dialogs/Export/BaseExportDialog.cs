@@ -45,6 +45,7 @@ namespace ArtStudio.Dialogs.Export
 
         private void OnOkClick(object sender, EventArgs e)
         {
+            TakeShownNumbers(this);
             using (SaveFileDialog dlg = Singleton<DialogsManager>.Instance.CreateSaveFileDialog(FileFilter))
             {
                 if (DialogResult.OK == dlg.ShowDialog(this))
@@ -52,6 +53,25 @@ namespace ArtStudio.Dialogs.Export
                     m_Path = dlg.FileName;
                     DialogResult = DialogResult.OK;
                 }
+            }
+        }
+
+        /// <summary>
+        /// Sets each number box's Value to the number it shows: mono's NumericUpDown may leave a
+        /// typed number unparsed (one character typed after its Value was set), and the dialog is
+        /// shown again with the last choices.
+        /// </summary>
+        private static void TakeShownNumbers(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                NumericUpDown number = child as NumericUpDown;
+                decimal shown;
+                if (number != null && decimal.TryParse(number.Text, out shown))
+                {
+                    number.Value = Math.Max(number.Minimum, Math.Min(number.Maximum, shown));
+                }
+                TakeShownNumbers(child);
             }
         }
 
