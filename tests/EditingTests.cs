@@ -190,6 +190,14 @@ namespace Tests
 				Assert.Equal(Matrix.SelectedTool, Area.AreaEditor.Tool);
 				Matrix.SelectedTool = AreaTool.Erase;
 				Assert.Equal(AreaTool.Erase, Area.AreaEditor.Tool);
+				using (Bitmap b = new Bitmap(Matrix.Width, Matrix.Height))
+				{
+					// Hand is not offered here, Paint is: their icons cover as many pixels.
+					using (Graphics g = Graphics.FromImage(b)) Raise(Matrix, "OnPaint", new PaintEventArgs(g, Matrix.ClientRectangle));
+					int cell = (Matrix.Width - 4) / 2;
+					Func<int, int> icon = x0 => Enumerable.Range(x0 + 3, cell - 4).Sum(x => Enumerable.Range(5, cell - 4).Count(y => b.GetPixel(x, y).A > 127));
+					Assert.Equal(icon(2 + cell), icon(2));
+				}
 				Mouse(List, "Down", 5, List.Height - 2); // no layer selected
 				Select(0);
 				Assert.Equal(AreaTool.Erase, Area.AreaEditor.Tool);
@@ -306,6 +314,8 @@ namespace Tests
 				Assert.Equal(1, list.SelectedIndex);
 				Mouse(list, "Down", 5, 2 * list.ItemHeight + 5);
 				Assert.Equal(-0.5f, Value(1));
+				Mouse(list, "Down", 5, 4 * list.ItemHeight + 5); // below the last row
+				Assert.Equal("Ball,Glow|-0.5|2", Names() + "|" + Value(1) + "|" + list.SelectedIndex);
 				Mouse(list, "Down", 5, 5);
 				Assert.Equal("Glow,Ball", Names());
 				Assert.Equal(0, list.SelectedIndex);
@@ -433,6 +443,8 @@ namespace Tests
 				Assert.Equal("Hand,Paint", string.Join(",", chosen)); // the first offered in enum order
 				Mouse(matrix, "Up", 25, 75);
 				Assert.Equal(AreaTool.Erase, matrix.SelectedTool);
+				Mouse(matrix, "Up", 25, 25); // Hand, not offered
+				Assert.Equal(AreaTool.Erase, App.Get<List<ToolCell>>(matrix, "m_Cells").Single(c => c.Selected).Tool);
 				matrix.Tools = new List<AreaTool>();
 				Assert.Equal(AreaTool.Hand, matrix.SelectedTool);
 			});

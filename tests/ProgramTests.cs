@@ -11,6 +11,7 @@ using ArtStudio.Common;
 using ArtStudio.Controls.RecentFiles;
 using ArtStudio.Dialogs;
 using ArtStudio.Managers;
+using ArtStudio.Notifications;
 using ArtStudio.UndoRedo;
 using ArtStudio.Windows.Forms;
 using SceneManagerLib;
@@ -148,11 +149,12 @@ namespace Tests
 			File.WriteAllText(missing, File.ReadAllText(App.SamplePath).Replace("effect\tbrightness", "effect\tnosuch"));
 			List<string> texts = new List<string>();
 			App.OpenSample();
-			Ui.AnswerMessage(DialogResult.Yes, texts);
+			// A warning offers OK alone.
+			Ui.Answer(f => { if (f.GetType().Assembly != typeof(Form).Assembly) return false; texts.Add(App.Get<MessageBoxButtons>(f, "msgbox_buttons") + ": " + App.Get<string>(f, "msgbox_text")); f.DialogResult = DialogResult.OK; return true; });
 			Ui.Run(() => Scenes.LoadSceneFromFile(missing));
 			Ui.Run(() =>
 			{
-				Assert.Contains(texts, t => t.Contains("nosuch"));
+				Assert.Contains(texts, t => t.StartsWith("OK: ") && t.Contains("nosuch"));
 				Assert.Equal("ArtStudio : artstudio-tests-missing.arw", App.Form.Text);
 			});
 		}
@@ -177,9 +179,11 @@ namespace Tests
 			{
 				Assert.Equal("300%", App.Get<ToolStripComboBox>("cbZoom").Text);
 				Assert.True(area.ScrollH.Enabled && area.ScrollH.Maximum - area.ScrollH.LargeChange > 0);
+				area.ScrollH.Value = area.ScrollH.Maximum - area.ScrollH.LargeChange; // at the right end
 			});
 			App.Click("zoomOutToolStripMenuItem");
-			Ui.Run(() => Assert.Equal("200%", App.Get<ToolStripComboBox>("cbZoom").Text));
+			// The image fits its width: the bar goes back to the start.
+			Ui.Run(() => Assert.Equal("200%|0", App.Get<ToolStripComboBox>("cbZoom").Text + "|" + area.ScrollH.Value));
 			App.Click("bnZoomAll");
 			Ui.Run(() => Assert.Equal("100%", App.Get<ToolStripComboBox>("cbZoom").Text));
 		}
@@ -277,7 +281,27 @@ namespace Tests
 				Assert.True(History.IsDirty);
 				History.Redo();
 				Assert.False(History.IsDirty);
+				Rename("Two"); // merged into the saved entry
+				Assert.True(History.IsDirty);
+				History.SetCurrentStateAsSaved();
+				History.Undo();
+				Rename("Three", 1); // in place of the saved entry
+				Assert.True(History.IsDirty);
 			});
+		}
+
+		[Fact]
+		public void Notifications_ReachEveryHandler_WhileOneUnsubscribesItself()
+		{
+			NotificationManager notifications = new NotificationManager();
+			List<string> called = new List<string>();
+			NotificationHandler<ToolSelectedNotification> once = null;
+			once = (s, n) => { called.Add("once"); notifications.Unsubscribe(once); };
+			notifications.Subscribe(once);
+			notifications.Subscribe<ToolSelectedNotification>((s, n) => called.Add("always"));
+			notifications.Fire(this, new ToolSelectedNotification(AreaTool.Paint));
+			notifications.Fire(this, new ToolSelectedNotification(AreaTool.Paint));
+			Assert.Equal(new[] { "once", "always", "always" }, called);
 		}
 
 		[Fact]

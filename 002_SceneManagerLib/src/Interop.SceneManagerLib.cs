@@ -24,7 +24,7 @@ namespace SceneManagerLib
         /// four entries. Supply four packed uint colors.
         /// </summary>
         [DispId(0x60020005), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
-        void DrawGradient([In] sRectangleF Rect, [In, MarshalAs(UnmanagedType.LPArray, SizeConst=4, SizeParamIndex=0)] uint[] colors);
+        void DrawGradient([In] sRectangleF Rect, [In, MarshalAs(UnmanagedType.LPArray, SizeConst=4)] uint[] colors);
         [DispId(0x60020006), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         void DrawImage([In] uint hTexture, [In] sRectangleF Rect, [In] uint Color);
     }

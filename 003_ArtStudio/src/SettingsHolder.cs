@@ -180,7 +180,8 @@ namespace ArtStudio
 	
 		private SettingsHolder()
 		{
-
+			// Saved when the program exits, since the finalizer below may not run then.
+			AppDomain.CurrentDomain.ProcessExit += delegate { Save(); };
 		}
 
 		public static SettingsHolder Instance
@@ -200,8 +201,8 @@ namespace ArtStudio
 		}
 
 		/// <summary>
-		/// Settings are saved only from the finalizer, which runs at an unspecified time on the
-		/// finalizer thread and may not run at all.
+		/// Settings are also saved from the finalizer, which runs at an unspecified time on the
+		/// finalizer thread and may not run at all; Save writes only what changed since.
 		/// </summary>
 		~SettingsHolder()
 		{

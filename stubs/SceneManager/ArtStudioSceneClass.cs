@@ -349,7 +349,8 @@ namespace SceneManagerLib
 		}
 
 		public bool ImageExists => m_Working != 0;
-		public int WorkingImageIndex => (int)m_Working;
+		/// <summary>The working image's handle here (from 1; the renderer counts from 0), -1 when there is none.</summary>
+		public int WorkingImageIndex => m_Working == 0 ? -1 : (int)m_Working;
 
 		public IntPtr LockImageCanvas(int ImageIndex)
 		{

@@ -166,6 +166,8 @@ namespace ArtStudio.Controls
 
             g.DrawLine(border, 0, 0, Width, 0);
             g.DrawLine(border, 0, Height, Width, Height);
+            brush.Dispose();
+            border.Dispose();
         }
 
         #endregion

@@ -138,11 +138,12 @@ namespace ArtStudio.Controls
                     ImageAttributes iaColorTransform = new ImageAttributes();
                     iaColorTransform.SetColorMatrix(cmProcessing, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
 
-                    // Redraw the image in grayscale.
+                    // Redraw the whole image in grayscale at the icon size, as an enabled cell does.
                     Rectangle dstRect = new Rectangle((int)IconX, (int)IconY, 
-                        (int) m_RectF.Width, (int) m_RectF.Height);
-                    g.DrawImage(ToolIcon, dstRect, 0, 0, m_RectF.Width, m_RectF.Height, 
+                        iconSize.Width, iconSize.Height);
+                    g.DrawImage(ToolIcon, dstRect, 0, 0, ToolIcon.Width, ToolIcon.Height, 
                         GraphicsUnit.Pixel, iaColorTransform);
+                    iaColorTransform.Dispose();
 				}
             }
         }

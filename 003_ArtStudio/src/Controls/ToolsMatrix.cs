@@ -266,9 +266,9 @@ namespace ArtStudio.Controls
 						
 						updateHightlights = (updateHightlights || 
 							(hitChecked != OneCell.Hightlighted));
-						// Disabled cells keep their Selected flag, since they are skipped here.
-						OneCell.Selected = hitChecked;
-						if (OneCell.Selected)
+						// The SelectedTool setter marks the hit cell selected; a click outside every
+						// enabled cell leaves the flags as they are.
+						if (hitChecked)
 						{
 							newSelectedTool = OneCell.Tool;
 						}

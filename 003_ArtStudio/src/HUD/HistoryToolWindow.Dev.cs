@@ -68,7 +68,7 @@ namespace ArtStudio.HUD {
 
         /// <summary>
         /// AvoidEmptySelection is false, so the list can report index -1. OnActionSelected maps
-        /// that index back to the initial entry.
+        /// that index back to the current entry.
         /// </summary>
         private ArtStudio.Controls.HistoryList historyList;
     }

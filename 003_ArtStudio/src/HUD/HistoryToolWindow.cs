@@ -82,9 +82,9 @@ namespace ArtStudio.HUD {
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void OnActionSelected(object sender, EventArgs e) {
-            // An empty selection falls back to the initial entry instead of changing the stack.
+            // An empty selection falls back to the current entry instead of changing the stack.
             if (this.historyList.SelectedIndex == -1) {
-                this.historyList.SelectedIndex = 0;
+                this.historyList.SelectedIndex = Singleton<UndoRedoManager>.Instance.StackPosition + 1;
                 return;
             }
 

@@ -270,7 +270,7 @@ namespace ArtStudio.HUD
 			btnDown.Enabled = isLayerSelected;
 			btnDelete.Enabled = isLayerSelected;
 			// Adding depends on the scene's working image, not on the selection.
-			btnAdd.Enabled = Scene.Instance.WorkingImageIndex > 0;
+			btnAdd.Enabled = Scene.Instance.WorkingImageIndex >= 0;
 		}
 
 		private void PerformAddLayer(int LayerIndex)

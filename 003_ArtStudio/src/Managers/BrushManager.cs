@@ -112,6 +112,8 @@ namespace ArtStudio.Managers
             Graphics g = Graphics.FromImage(bmp);
             g.FillRectangle(pgb, 0, 0, d, d);
             g.Dispose();
+            pgb.Dispose();
+            gp.Dispose();
 
             return bmp;
         }	

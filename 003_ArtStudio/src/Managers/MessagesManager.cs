@@ -17,7 +17,7 @@ namespace ArtStudio.Managers
         public void ShowWarning(IWin32Window owner, string Message)
         {
             MessageBox.Show(owner, Message, Properties.Resources.WarningCaption, 
-                MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+                MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
 
         /// <summary>

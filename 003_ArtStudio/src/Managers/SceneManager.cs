@@ -541,6 +541,7 @@ namespace ArtStudio.Managers {
 				ImageAttributes attrs = new ImageAttributes();
 				attrs.SetColorMatrix(matrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
 				g.DrawImage(BlendWith, new Rectangle(0, 0, Image.Width, Image.Height), 0, 0, BlendWith.Width, BlendWith.Height, GraphicsUnit.Pixel, attrs);
+				attrs.Dispose();
 			}
 		}
         //****************************************************************************************

@@ -14,16 +14,18 @@ namespace ArtStudio.Managers
 
         public void Cleanup()
         {
-            // One failed delete ends the loop, so later files stay on disk; the list is never
-            // cleared.
-            try
+            // A file that cannot be deleted is skipped, so the later files are still deleted.
+            foreach (string Tempfile in tempFiles)
             {
-                foreach (string Tempfile in tempFiles)
+                try
+                {
                     File.Delete(Tempfile);
+                }
+                catch
+                {
+                }
             }
-            catch
-            {
-            }
+            tempFiles.Clear();
         }
     }
 }

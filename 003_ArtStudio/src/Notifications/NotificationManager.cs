@@ -56,9 +56,9 @@ namespace ArtStudio.Notifications
             Type eventType = notification.GetType();
             if (m_Subscribers.TryGetValue(eventType, out subscribers))
             {
-                // A handler that subscribes or unsubscribes for the same type during this loop
-                // makes the enumeration throw.
-                foreach (Delegate action in subscribers)
+                // Runs over a copy, so a handler may subscribe or unsubscribe for the same type
+                // during this loop; the handlers subscribed when it starts are all called.
+                foreach (Delegate action in subscribers.ToArray())
                 {
                     // DynamicInvoke wraps any exception from a handler in a
                     // TargetInvocationException.

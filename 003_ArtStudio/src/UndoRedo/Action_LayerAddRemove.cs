@@ -68,8 +68,11 @@ namespace ArtStudio.UndoRedo
                     m_Dump = new SpriteLayerDump();
                 } break;
             }
-            // Throws if the layer type is neither filter nor sprite, since m_Dump is then null.
-            m_Dump.Store(SceneLayer, m_LayerIndex);
+            // A layer type other than filter or sprite keeps no content, as in the add action.
+            if (m_Dump != null)
+            {
+                m_Dump.Store(SceneLayer, m_LayerIndex);
+            }
         }
 
         /// <summary>

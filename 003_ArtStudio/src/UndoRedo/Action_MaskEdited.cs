@@ -60,6 +60,7 @@ namespace ArtStudio.UndoRedo
                         {
                             Graphics destGraph = Graphics.FromHdc(hBitmap);
                             destGraph.DrawImage(image, Rect.Left, Rect.Top);
+                            destGraph.Dispose();
                             layer.UnlockCanvas();                        
                         }
                     }
@@ -279,7 +280,9 @@ namespace ArtStudio.UndoRedo
                 {
                     Graphics destGraph = Graphics.FromHdc(hBitmap);
                     tagSIZE size = layer.MaskSize;
-                    destGraph.FillRectangle(new SolidBrush(m_FillColor), 0, 0, size.cx, size.cy);
+                    using (SolidBrush fill = new SolidBrush(m_FillColor))
+                        destGraph.FillRectangle(fill, 0, 0, size.cx, size.cy);
+                    destGraph.Dispose();
                 }
                 layer.UnlockCanvas();
                 UndoRedoManager.Instance.MaskDumper.ForceReset();
@@ -341,7 +344,8 @@ namespace ArtStudio.UndoRedo
                 tagSIZE size = toLayer.MaskSize;
                 if (IntPtr.Zero != hBitmap)
                 {
-                    Graphics.FromHdc(hBitmap).DrawImage(fromBmp, 0, 0, size.cx, size.cy);
+                    using (Graphics destGraph = Graphics.FromHdc(hBitmap))
+                        destGraph.DrawImage(fromBmp, 0, 0, size.cx, size.cy);
                 }
                 // UnlockCanvas is called even when the lock returned a zero handle.
                 toLayer.UnlockCanvas();

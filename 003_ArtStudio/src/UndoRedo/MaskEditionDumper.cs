@@ -165,6 +165,7 @@ namespace ArtStudio.UndoRedo
                     new RectangleF(imageRect.Left, imageRect.Top, imageRect.Width, 
                         imageRect.Height),
                     GraphicsUnit.Pixel);
+                g.Dispose();
                 return (DumpTexture(DestImg));
             }
             else

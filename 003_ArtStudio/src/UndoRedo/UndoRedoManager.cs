@@ -20,7 +20,8 @@ namespace ArtStudio.UndoRedo
         private int m_iCurrentAction = -1;
         /// <summary>
         /// Position recorded by SetCurrentStateAsSaved; IsDirty compares it with m_iCurrentAction,
-        /// so undoing back to it clears the dirty state.
+        /// so undoing back to it clears the dirty state. -2, which the cursor never reaches, marks
+        /// a saved state that no position holds any more.
         /// </summary>
         private int m_iSavedOnAction = -1;
         private bool m_Locked = false;
@@ -214,6 +215,8 @@ namespace ArtStudio.UndoRedo
                     m_Actions[i].Free();
                 }
                 m_Actions.RemoveRange(LastStackLevel, iActionIdx - LastStackLevel + 1);
+                // A saved state among the dropped entries can no longer be reached.
+                if (m_iSavedOnAction >= LastStackLevel) m_iSavedOnAction = -2;
                 Utils.FullCollect();
             }
 
@@ -226,6 +229,8 @@ namespace ArtStudio.UndoRedo
                     pAction.Free();
                     // Later steps must act on the surviving merged action, not the freed one.
                     pAction = m_Actions[m_iCurrentAction];
+                    // The merged entry no longer matches a state saved on it.
+                    if (m_iSavedOnAction == m_iCurrentAction) m_iSavedOnAction = -2;
                 }
                 else
                 {

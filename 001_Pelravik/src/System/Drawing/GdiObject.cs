@@ -108,7 +108,7 @@ namespace System.Drawing
 
 			// Combines the dash style with the geometric, flat end cap and bevel join flags. Flat
 			// caps keep dashes from overrunning their segments at wide widths.
-			handle = ExtCreatePen(GetDashStyle(ds) | 0x10000 | 0x2000 |0x000000100, Width, ref lb, 0, IntPtr.Zero);
+			handle = ExtCreatePen(GetDashStyle(ds) | 0x10000 | 0x1000 |0x000000200, Width, ref lb, 0, IntPtr.Zero);
 		}
 
 	}

@@ -140,6 +140,7 @@ namespace ArtStudio.Controls.Workarea
             float yBrush = yc - (hgBrush * 0.5f);
 
             graphMask.DrawImage(bmpBrush, xBrush, yBrush, wdBrush, hgBrush);
+            graphMask.Dispose();
 
             // One extra pixel on the right and bottom edges, so rounding cannot drop a partly
             // covered column or row from the dirty area.
@@ -159,10 +160,11 @@ namespace ArtStudio.Controls.Workarea
               Math.Max(m_rMaskDirtyRect.Bottom, rBrush.Bottom));
 
             // Limits the dirty rectangle's origin to zero and its far edges to the mask size.
-            m_rMaskDirtyRect.X = Math.Max(m_rMaskDirtyRect.Left, 0);
-            m_rMaskDirtyRect.Y = Math.Max(m_rMaskDirtyRect.Top, 0);
-            m_rMaskDirtyRect.Width = Math.Min(m_rMaskDirtyRect.Right, (int)szwMask) - m_rMaskDirtyRect.X;
-            m_rMaskDirtyRect.Height = Math.Min(m_rMaskDirtyRect.Bottom, (int)szhMask) - m_rMaskDirtyRect.Y;
+            m_rMaskDirtyRect = Rectangle.FromLTRB(
+              Math.Max(m_rMaskDirtyRect.Left, 0),
+              Math.Max(m_rMaskDirtyRect.Top, 0),
+              Math.Min(m_rMaskDirtyRect.Right, (int)szwMask),
+              Math.Min(m_rMaskDirtyRect.Bottom, (int)szhMask));
 
             m_bDrawMaskChangesApplied = true;
           }

@@ -201,7 +201,7 @@ namespace ArtStudio.Controls.Workarea
                 if (surfaceWorkArea.Top > 0f)
                 {
                     gfx.DrawLine(surfaceWorkArea.Left - 1f, surfaceWorkArea.Top - 1f, surfaceWorkArea.Right, surfaceWorkArea.Top - 1f, (uint) Color.White.ToArgb());
-                    gfx.DrawLine(surfaceWorkArea.Left, surfaceWorkArea.Top - 1f, surfaceWorkArea.Right, surfaceWorkArea.Top - 1f, (uint) Color.LightGray.ToArgb());
+                    gfx.DrawLine(surfaceWorkArea.Left, surfaceWorkArea.Top, surfaceWorkArea.Right, surfaceWorkArea.Top, (uint) Color.LightGray.ToArgb());
                     gfx.DrawLine(surfaceWorkArea.Left - 1f, ((float) surfaceWorkArea.Bottom) + 1f, ((float) surfaceWorkArea.Right) + 1f, ((float) surfaceWorkArea.Bottom) + 1f, (uint) Color.Gray.ToArgb());
                     gfx.DrawLine(surfaceWorkArea.Left - 1f, ((float) surfaceWorkArea.Bottom) + 2f, ((float) surfaceWorkArea.Right) + 2f, ((float) surfaceWorkArea.Bottom) + 2f, (uint) Color.DarkGray.ToArgb());
                 }

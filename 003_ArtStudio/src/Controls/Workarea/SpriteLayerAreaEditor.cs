@@ -79,7 +79,8 @@ namespace ArtStudio.Controls.Workarea
                 {
                     rect.Bottom += pt.y;
                 }
-                this.m_bSpriteDirty = true;
+                // A drag that started off the sprite and its handles moves no edge.
+                this.m_bSpriteDirty = this.m_bSpriteDirty || this.m_editPoint != EditPoint.None;
                 selectedLayer.Rectangle = rect;
             }
             else

@@ -83,7 +83,9 @@ namespace ArtStudio.Dialogs.Export
                     {
                         // The logo is always stored at 64x64, matching the size of pictureLogo,
                         // whatever the source's aspect ratio.
+                        Image oldLogo = pictureLogo.Image;
                         pictureLogo.Image = new Bitmap(img, new Size(64, 64));
+                        if (oldLogo != null) oldLogo.Dispose();
                     }
                 }    
             }

@@ -66,9 +66,10 @@ namespace Pelravik.Common
 
                 foreach (XmlNode n in nodes)
                 {
-                    // Each item records its own type name, which Type.GetType must resolve; a
-                    // missing attribute or an unresolvable name throws and aborts the whole load.
-                    t = Type.GetType(n.Attributes["type"].Value);
+                    // Each item records its own type's full name, which Type.GetType resolves only
+                    // for types of the core library and this assembly; others are taken as the
+                    // array's element type. A missing attribute throws and aborts the whole load.
+                    t = Type.GetType(n.Attributes["type"].Value) ?? pi.PropertyType.GetElementType();
                     s = n.Attributes["value"].Value;
 
                     tc = TypeDescriptor.GetConverter(t);

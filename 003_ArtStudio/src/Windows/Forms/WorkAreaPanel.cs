@@ -81,8 +81,9 @@ namespace ArtStudio.Windows.Forms
         {
             InitializeComponent();
 
-            // Engine access is skipped while hosted in the designer.
-            if (this.Site == null || (this.Site.DesignMode == false))
+            // Engine access is skipped while hosted in the designer. Site is not set yet in a
+            // constructor, so the designer is told by the usage mode.
+            if (LicenseManager.UsageMode != LicenseUsageMode.Designtime)
             {
                 m_Gfx = Scene.Instance.Gfx;
             }
@@ -343,8 +344,8 @@ namespace ArtStudio.Windows.Forms
         /// <summary>
         /// Keeps the scroll position at the same relative place after the range changes. The usable
         /// range is Maximum - LargeChange. E.g. old 1000 - 200 = 800, new 2000 - 200 = 1800, value
-        /// 400 becomes 400 * 1800 / 800 = 900. A bar with no earlier range (oldMax &lt;= 0) is left
-        /// untouched.
+        /// 400 becomes 400 * 1800 / 800 = 900. A new range below zero counts as zero, which puts the
+        /// bar at the start. A bar with no earlier range (oldMax &lt;= 0) is left untouched.
         /// </summary>
         private void ResizeScrollBarValue(ScrollBar Bar, int oldMax, int oldLargeChange)
         {
@@ -358,14 +359,14 @@ namespace ArtStudio.Windows.Forms
 
                     if (OldMax > 0)
                     {
-                        int Val = (int)(((float)NewMax / (float)OldMax) * Bar.Value);
+                        int Val = (int)(((float)Max / (float)OldMax) * Bar.Value);
                         Bar.Value = Math.Min(Val, Max);
                     }
                     else
                     {
                         // With no usable old range there is nothing to scale, so the bar is
                         // centred.
-                        Bar.Value = Math.Min(NewMax / 2, Max);
+                        Bar.Value = Math.Min(Max / 2, Max);
                     }
                 }
                 catch

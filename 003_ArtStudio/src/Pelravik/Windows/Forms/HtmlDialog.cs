@@ -21,6 +21,9 @@ namespace Pelravik.Windows.Forms {
             if (disposing && (components != null)) {
                 components.Dispose();
             }
+            if (disposing && (m_LoadedEvent != null)) {
+                m_LoadedEvent.Close();
+            }
             base.Dispose(disposing);
         }
 

@@ -30,6 +30,8 @@ namespace Pelravik.Windows.Forms
             HtmlResult data = new HtmlResult();
             data.Result = HtmlResultType.Cancel;
             currentDialog = new HtmlDialog(HtmlUrl);
+            // Set before the page loads, so the dialog is fitted to the page within it.
+            currentDialog.MaximumSize = MaximumSize;
             // Polls in 10 ms steps and pumps messages so the UI stays live while the page loads;
             // HideDialog during the wait sets bForceBreak and nulls currentDialog, ending the
             // loop.
@@ -42,7 +44,6 @@ namespace Pelravik.Windows.Forms
             }
             if (currentDialog != null)
             {
-                currentDialog.MaximumSize = MaximumSize;
                 currentDialog.ShowDialog(Owner);
                 data = currentDialog.Result;
                 // Closing and disposing here also resets currentDialog so a later HideDialog does
