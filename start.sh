@@ -3,12 +3,12 @@
 # the hosts this machine lacks) and runs it under mono. Usage: bash start.sh [project.arw]
 set -e
 here=$(cd "$(dirname "$0")" && pwd)
-for p in 003_ArtStudio/ArtStudio.csproj stubs/SceneManager/SceneManager.csproj stubs/WebBrowser/MonoWebKit.csproj; do
+for p in ArtStudio/ArtStudio.csproj stubs/SceneManager/SceneManager.csproj stubs/WebBrowser/MonoWebKit.csproj; do
   dotnet build "$here/$p" -nologo -v q >/dev/null
 done
 run="$here/run"
 rm -rf "$run" && mkdir -p "$run"
-cp -r "$here/003_ArtStudio/bin/Debug/net48/." "$run/"
+cp -r "$here/ArtStudio/bin/Debug/net48/." "$run/"
 cp "$here/stubs/SceneManager/bin/Debug/net48/Interop.SceneManagerLib.dll" "$run/"
 cp -r "$here/stubs/SceneManager/Effects" "$here/stubs/SceneManager/awtpl.dat" "$run/"
 cp "$here/stubs/WebBrowser/bin/Debug/net48/mono-webkit.dll" "$run/"

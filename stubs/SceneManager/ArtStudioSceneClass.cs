@@ -1,5 +1,5 @@
 // Stand-in for the native renderer (SceneManagerLib COM server, not rebuilt here): the scene in plain
-// C# with System.Drawing. The program compiled against 002's interop finds this class by name.
+// C# with System.Drawing. The program compiled against SceneManagerLib's interop finds this class by name.
 //
 // Coordinates: the scene is the working image in its own pixels (y down). At Zoom z% it is shown
 // z/100 times its size; SurfaceWorkArea is where on the panel: centred on an axis where it is smaller
