@@ -426,12 +426,7 @@ namespace ArtStudio
 			// 
 			this.zoomToolStripMenuItem.Image = global::ArtStudio.Properties.Resources.ScaleUp;
 			this.zoomToolStripMenuItem.Name = "zoomToolStripMenuItem";
-			this.zoomToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)(((((((System.Windows.Forms.Keys.LButton | System.Windows.Forms.Keys.RButton) 
-            | System.Windows.Forms.Keys.Back) 
-            | System.Windows.Forms.Keys.ShiftKey) 
-            | System.Windows.Forms.Keys.Space) 
-            | System.Windows.Forms.Keys.F17) 
-            | System.Windows.Forms.Keys.Control)));
+			this.zoomToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.Oemplus)));
 			this.zoomToolStripMenuItem.Size = new System.Drawing.Size(250, 38);
 			this.zoomToolStripMenuItem.Text = "Scale up";
 			this.zoomToolStripMenuItem.Click += new System.EventHandler(this.OnZoomIn);
@@ -440,12 +435,7 @@ namespace ArtStudio
 			// 
 			this.zoomOutToolStripMenuItem.Image = global::ArtStudio.Properties.Resources.ScaleDown;
 			this.zoomOutToolStripMenuItem.Name = "zoomOutToolStripMenuItem";
-			this.zoomOutToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)(((((((System.Windows.Forms.Keys.LButton | System.Windows.Forms.Keys.MButton) 
-            | System.Windows.Forms.Keys.Back) 
-            | System.Windows.Forms.Keys.ShiftKey) 
-            | System.Windows.Forms.Keys.Space) 
-            | System.Windows.Forms.Keys.F17) 
-            | System.Windows.Forms.Keys.Control)));
+			this.zoomOutToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.OemMinus)));
 			this.zoomOutToolStripMenuItem.Size = new System.Drawing.Size(250, 38);
 			this.zoomOutToolStripMenuItem.Text = "Scale down";
 			this.zoomOutToolStripMenuItem.Click += new System.EventHandler(this.OnZoomOut);
@@ -454,8 +444,7 @@ namespace ArtStudio
 			// 
 			this.zoomNormalToolStripMenuItem.Image = global::ArtStudio.Properties.Resources.ScaleReal;
 			this.zoomNormalToolStripMenuItem.Name = "zoomNormalToolStripMenuItem";
-			this.zoomNormalToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)(((System.Windows.Forms.Keys.ShiftKey | System.Windows.Forms.Keys.Space) 
-            | System.Windows.Forms.Keys.Control)));
+			this.zoomNormalToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.D0)));
 			this.zoomNormalToolStripMenuItem.Size = new System.Drawing.Size(250, 38);
 			this.zoomNormalToolStripMenuItem.Text = "Scale to real image size";
 			this.zoomNormalToolStripMenuItem.Click += new System.EventHandler(this.OnZoomTo100);
@@ -863,9 +852,8 @@ namespace ArtStudio
 			m_Recents.AddRange(SettingsHolder.Instance.RecentProjects);
 			m_Recents.RecentSelected += new Controls.RecentFiles.RecentSelectedHandler(OnRecentSelected);
 
-			// The designer stores these shortcuts as sums of Keys flags. 1+2+8+16+32+128 = 187 is
-			// Keys.Oemplus, and with MButton (4) in place of RButton (2) the sum is 189,
-			// Keys.OemMinus. The menu therefore gets readable text here instead of the enum name.
+			// The menu gets readable text for Keys.Oemplus and Keys.OemMinus here instead of the enum
+			// names.
 			zoomToolStripMenuItem.ShortcutKeyDisplayString = "Ctrl+Plus";
 			zoomOutToolStripMenuItem.ShortcutKeyDisplayString = "Ctrl+Minus";
 
