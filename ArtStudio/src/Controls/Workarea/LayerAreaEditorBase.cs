@@ -13,7 +13,7 @@ namespace ArtStudio.Controls.Workarea
     internal class LayerAreaEditorBase : IAreaEditor
     {
         private const float baseBrushLineWidth = 1.5f;
-        private const int circleDivisionsBase = 0x40;
+        private const int circleDivisionsBase = 64;
         private bool m_bCursorVisible = true;
         private bool m_bMouseOver;
         private uint m_hHandTexture;
@@ -52,25 +52,25 @@ namespace ArtStudio.Controls.Workarea
         /// </summary>
         protected virtual void OnAreaMouseDown(object sender, MouseEventArgs e)
         {
-            List<int> list = new List<int>();
+            List<int> hits = new List<int>();
             for (int i = 0; i < Scene.Instance.LayersCount; i++)
             {
                 ISceneSpriteLayer layer = Scene.Instance.GetLayer(i) as ISceneSpriteLayer;
                 if (layer != null)
                 {
-                    sRectangleF ef = Scene.Instance.RectToScreen(layer.Rectangle);
-                    if (RectangleF.FromLTRB(ef.Left, ef.Top, ef.Right, ef.Bottom).Contains((float) e.X, (float) e.Y))
+                    sRectangleF screenRect = Scene.Instance.RectToScreen(layer.Rectangle);
+                    if (RectangleF.FromLTRB(screenRect.Left, screenRect.Top, screenRect.Right, screenRect.Bottom).Contains(e.X, e.Y))
                     {
-                        list.Add(i);
+                        hits.Add(i);
                     }
                 }
             }
             // Nothing is sent when the click misses every layer, or when the selected layer is
             // already among the hits. This keeps the current selection when layers overlap.
             // Otherwise the hit with the highest index is requested.
-            if ((list.Count > 0) && !list.Contains(Scene.Instance.SelectedLayerIndex))
+            if ((hits.Count > 0) && !hits.Contains(Scene.Instance.SelectedLayerIndex))
             {
-                Singleton<NotificationManager>.Instance.Fire(this, new WantSelectLayerNotification(list[list.Count - 1]));
+                Singleton<NotificationManager>.Instance.Fire(this, new WantSelectLayerNotification(hits[hits.Count - 1]));
             }
             // Takes focus so that later keyboard input goes to the panel, whether or not the
             // selection changed.
@@ -118,38 +118,38 @@ namespace ArtStudio.Controls.Workarea
         {
             if (Scene.Instance.SelectedLayerIndex != -1)
             {
-                int num3;
+                int crossArm;
                 if (this.HidesCursor && this.MouseOver)
                 {
                     this.HideCursor();
                 }
                 if (this.Tool != AreaTool.Hand)
                 {
-                    gfx.SetLineWidth(1.5f);
+                    gfx.SetLineWidth(baseBrushLineWidth);
                     if (Scene.Instance.ImageExists && (Scene.Instance.IsEditAllowed && this.MouseOver))
                     {
                         // Scales the black circle's segment count with brush size: size 25 gives
                         // 64*25/50 = 32 segments and size 100 gives 128. The white circle always
                         // uses 64.
-                        int nDivisions = (int) ((64f * Singleton<BrushManager>.Instance.BrushSize) / 50f);
+                        int nDivisions = (int) ((circleDivisionsBase * Singleton<BrushManager>.Instance.BrushSize) / 50f);
                         gfx.DrawEllipse(this.MouseX, this.MouseY, Singleton<BrushManager>.Instance.BrushSize, Singleton<BrushManager>.Instance.BrushSize, circleDivisionsBase, (uint) Color.White.ToArgb());
                         // The black ring is 1.5 smaller than the white one, so each stays visible
                         // on light and dark pixels.
-                        gfx.DrawEllipse(this.MouseX, this.MouseY, Singleton<BrushManager>.Instance.BrushSize - 1.5f, Singleton<BrushManager>.Instance.BrushSize - 1.5f, nDivisions, 0xff000000);
+                        gfx.DrawEllipse(this.MouseX, this.MouseY, Singleton<BrushManager>.Instance.BrushSize - baseBrushLineWidth, Singleton<BrushManager>.Instance.BrushSize - baseBrushLineWidth, nDivisions, 0xff000000);
                     }
                     if (this.MouseOver)
                     {
                         // The crosshair arm is a quarter of the brush size, capped at 10. Size 20
                         // gives 5 and size 60 gives 10. Sizes under 4 give 0, which leaves a dot.
-                        num3 = Math.Min((int) (Singleton<BrushManager>.Instance.BrushSize / 4f), 10);
+                        crossArm = Math.Min((int) (Singleton<BrushManager>.Instance.BrushSize / 4f), 10);
                         // The white cross is wider and one pixel longer on each side, so the black
                         // cross drawn over it appears outlined.
                         gfx.SetLineWidth(3f);
-                        gfx.DrawLine(this.MouseX - num3 - 1, this.MouseY, this.MouseX + num3 + 1, this.MouseY, (uint) Color.White.ToArgb());
-                        gfx.DrawLine(this.MouseX, this.MouseY - num3 - 1, this.MouseX, this.MouseY + num3 + 1, (uint) Color.White.ToArgb());
-                        gfx.SetLineWidth(1.5f);
-                        gfx.DrawLine(this.MouseX - num3, this.MouseY, this.MouseX + num3, this.MouseY, 0xff000000);
-                        gfx.DrawLine(this.MouseX, this.MouseY - num3, this.MouseX, this.MouseY + num3, 0xff000000);
+                        gfx.DrawLine(this.MouseX - crossArm - 1, this.MouseY, this.MouseX + crossArm + 1, this.MouseY, (uint) Color.White.ToArgb());
+                        gfx.DrawLine(this.MouseX, this.MouseY - crossArm - 1, this.MouseX, this.MouseY + crossArm + 1, (uint) Color.White.ToArgb());
+                        gfx.SetLineWidth(baseBrushLineWidth);
+                        gfx.DrawLine(this.MouseX - crossArm, this.MouseY, this.MouseX + crossArm, this.MouseY, 0xff000000);
+                        gfx.DrawLine(this.MouseX, this.MouseY - crossArm, this.MouseX, this.MouseY + crossArm, 0xff000000);
                     }
                 }
                 else if (this.MouseOver)
@@ -173,37 +173,36 @@ namespace ArtStudio.Controls.Workarea
         /// </summary>
         public virtual void PreRender(IGfx gfx)
         {
-            List<uint> layerColors = new List<uint>();
-            layerColors.Add((uint) Color.FromArgb(200, 200, 200).ToArgb());
-            layerColors.Add((uint) Color.FromArgb(200, 200, 200).ToArgb());
-            layerColors.Add((uint) Color.FromArgb(50, 50, 50).ToArgb());
-            layerColors.Add((uint) Color.FromArgb(50, 50, 50).ToArgb());
-            sRectangleF ef;
-            ef.Left = 0f;
-            ef.Top = 0f;
-            ef.Right = this.Panel.Area.Width;
-            ef.Bottom = this.Panel.Area.Height;
-            gfx.DrawGradient(ef, layerColors.ToArray());
+            List<uint> cornerColors = new List<uint>();
+            cornerColors.Add((uint) Color.FromArgb(200, 200, 200).ToArgb());
+            cornerColors.Add((uint) Color.FromArgb(200, 200, 200).ToArgb());
+            cornerColors.Add((uint) Color.FromArgb(50, 50, 50).ToArgb());
+            cornerColors.Add((uint) Color.FromArgb(50, 50, 50).ToArgb());
+            sRectangleF panelRect;
+            panelRect.Left = 0f;
+            panelRect.Top = 0f;
+            panelRect.Right = this.Panel.Area.Width;
+            panelRect.Bottom = this.Panel.Area.Height;
+            gfx.DrawGradient(panelRect, cornerColors.ToArray());
             sRectangleF surfaceWorkArea = Scene.Instance.SurfaceWorkArea;
             // The frame is drawn only on sides where the work area is inset from the panel edge. A
             // surface that fills the panel gets no frame there.
             if ((surfaceWorkArea.Left > 0f) || (surfaceWorkArea.Top > 0f))
             {
-                float lineWidth = 1f;
-                gfx.SetLineWidth(lineWidth);
+                gfx.SetLineWidth(1f);
                 if (surfaceWorkArea.Left > 0f)
                 {
                     gfx.DrawLine(surfaceWorkArea.Left - 1f, surfaceWorkArea.Bottom, surfaceWorkArea.Left - 1f, surfaceWorkArea.Top - 1f, (uint) Color.White.ToArgb());
                     gfx.DrawLine(surfaceWorkArea.Left, surfaceWorkArea.Bottom, surfaceWorkArea.Left, surfaceWorkArea.Top, (uint) Color.LightGray.ToArgb());
-                    gfx.DrawLine(((float) surfaceWorkArea.Right) + 1f, surfaceWorkArea.Top, ((float) surfaceWorkArea.Right) + 1f, ((float) surfaceWorkArea.Bottom) + 1f, (uint) Color.Gray.ToArgb());
-                    gfx.DrawLine(((float) surfaceWorkArea.Right) + 2f, surfaceWorkArea.Top - 1f, ((float) surfaceWorkArea.Right) + 2f, ((float) surfaceWorkArea.Bottom) + 2f, (uint) Color.DarkGray.ToArgb());
+                    gfx.DrawLine(surfaceWorkArea.Right + 1f, surfaceWorkArea.Top, surfaceWorkArea.Right + 1f, surfaceWorkArea.Bottom + 1f, (uint) Color.Gray.ToArgb());
+                    gfx.DrawLine(surfaceWorkArea.Right + 2f, surfaceWorkArea.Top - 1f, surfaceWorkArea.Right + 2f, surfaceWorkArea.Bottom + 2f, (uint) Color.DarkGray.ToArgb());
                 }
                 if (surfaceWorkArea.Top > 0f)
                 {
                     gfx.DrawLine(surfaceWorkArea.Left - 1f, surfaceWorkArea.Top - 1f, surfaceWorkArea.Right, surfaceWorkArea.Top - 1f, (uint) Color.White.ToArgb());
                     gfx.DrawLine(surfaceWorkArea.Left, surfaceWorkArea.Top, surfaceWorkArea.Right, surfaceWorkArea.Top, (uint) Color.LightGray.ToArgb());
-                    gfx.DrawLine(surfaceWorkArea.Left - 1f, ((float) surfaceWorkArea.Bottom) + 1f, ((float) surfaceWorkArea.Right) + 1f, ((float) surfaceWorkArea.Bottom) + 1f, (uint) Color.Gray.ToArgb());
-                    gfx.DrawLine(surfaceWorkArea.Left - 1f, ((float) surfaceWorkArea.Bottom) + 2f, ((float) surfaceWorkArea.Right) + 2f, ((float) surfaceWorkArea.Bottom) + 2f, (uint) Color.DarkGray.ToArgb());
+                    gfx.DrawLine(surfaceWorkArea.Left - 1f, surfaceWorkArea.Bottom + 1f, surfaceWorkArea.Right + 1f, surfaceWorkArea.Bottom + 1f, (uint) Color.Gray.ToArgb());
+                    gfx.DrawLine(surfaceWorkArea.Left - 1f, surfaceWorkArea.Bottom + 2f, surfaceWorkArea.Right + 2f, surfaceWorkArea.Bottom + 2f, (uint) Color.DarkGray.ToArgb());
                 }
             }
         }

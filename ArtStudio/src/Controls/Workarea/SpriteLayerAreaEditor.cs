@@ -60,22 +60,21 @@ namespace ArtStudio.Controls.Workarea
                 pt = Scene.Instance.VectorToScene(pt);
                 ISceneSpriteLayer selectedLayer = Scene.Instance.SelectedLayer as ISceneSpriteLayer;
                 sRectangleF rect = selectedLayer.Rectangle;
-                // Bit 1 moves the left edge, 2 the top, 0x10 the right and 0x20 the bottom. A
-                // corner moves its two edges, and a move of the whole sprite shifts all four by
-                // the same amount.
-                if ((1 & (int) this.m_editPoint) != 0)
+                // Each of the Left, Top, Right and Bottom bits moves its edge. A corner moves its
+                // two edges, and a move of the whole sprite shifts all four by the same amount.
+                if ((EditPoint.Left & this.m_editPoint) != 0)
                 {
                     rect.Left += pt.x;
                 }
-                if ((2 & (int) this.m_editPoint) != 0)
+                if ((EditPoint.Top & this.m_editPoint) != 0)
                 {
                     rect.Top += pt.y;
                 }
-                if ((0x10 & (int) this.m_editPoint) != 0)
+                if ((EditPoint.Right & this.m_editPoint) != 0)
                 {
                     rect.Right += pt.x;
                 }
-                if ((0x20 & (int) this.m_editPoint) != 0)
+                if ((EditPoint.Bottom & this.m_editPoint) != 0)
                 {
                     rect.Bottom += pt.y;
                 }
@@ -123,25 +122,23 @@ namespace ArtStudio.Controls.Workarea
 
         public override void PostRender(IGfx gfx)
         {
-            Color white = Color.White;
-            uint color = (uint) white.ToArgb();
-            white = Color.Black;
-            uint num2 = (uint) white.ToArgb();
-            uint num3 = (uint) Color.Blue.ToArgb();
-            gfx.SetLineWidth(1.5f);
+            uint white = (uint) Color.White.ToArgb();
+            uint black = (uint) Color.Black.ToArgb();
+            uint blue = (uint) Color.Blue.ToArgb();
+            gfx.SetLineWidth(baseBrushLineWidth);
             if (this.m_bSelected)
             {
                 // Draws the outline, then each corner handle. A handle is filled blue when it is
                 // the active edit point and black otherwise, with a white border.
-                gfx.DrawRectangle(this.SpriteRect, color);
-                gfx.FillRectangle(this.SpriteLB, this.EditPointIs(EditPoint.LeftBottom) ? num3 : num2);
-                gfx.DrawRectangle(this.SpriteLB, color);
-                gfx.FillRectangle(this.SpriteLT, this.EditPointIs(EditPoint.LeftTop) ? num3 : num2);
-                gfx.DrawRectangle(this.SpriteLT, color);
-                gfx.FillRectangle(this.SpriteRB, this.EditPointIs(EditPoint.RightBottom) ? num3 : num2);
-                gfx.DrawRectangle(this.SpriteRB, color);
-                gfx.FillRectangle(this.SpriteRT, this.EditPointIs(EditPoint.RightTop) ? num3 : num2);
-                gfx.DrawRectangle(this.SpriteRT, color);
+                gfx.DrawRectangle(this.SpriteRect, white);
+                gfx.FillRectangle(this.SpriteLB, this.EditPointIs(EditPoint.LeftBottom) ? blue : black);
+                gfx.DrawRectangle(this.SpriteLB, white);
+                gfx.FillRectangle(this.SpriteLT, this.EditPointIs(EditPoint.LeftTop) ? blue : black);
+                gfx.DrawRectangle(this.SpriteLT, white);
+                gfx.FillRectangle(this.SpriteRB, this.EditPointIs(EditPoint.RightBottom) ? blue : black);
+                gfx.DrawRectangle(this.SpriteRB, white);
+                gfx.FillRectangle(this.SpriteRT, this.EditPointIs(EditPoint.RightTop) ? blue : black);
+                gfx.DrawRectangle(this.SpriteRT, white);
             }
             base.PostRender(gfx);
         }
@@ -167,28 +164,28 @@ namespace ArtStudio.Controls.Workarea
         /// </summary>
         private EditPoint GetEditPoint()
         {
-            EditPoint none = EditPoint.None;
+            EditPoint point = EditPoint.None;
             if (this.MouseInRect(this.SpriteLB))
             {
-                none = EditPoint.LeftBottom;
+                point = EditPoint.LeftBottom;
             }
             else if (this.MouseInRect(this.SpriteLT))
             {
-                none = EditPoint.LeftTop;
+                point = EditPoint.LeftTop;
             }
             else if (this.MouseInRect(this.SpriteRB))
             {
-                none = EditPoint.RightBottom;
+                point = EditPoint.RightBottom;
             }
             else if (this.MouseInRect(this.SpriteRT))
             {
-                none = EditPoint.RightTop;
+                point = EditPoint.RightTop;
             }
             else if (this.MouseInRect(this.SpriteRect))
             {
-                none = EditPoint.All;
+                point = EditPoint.All;
             }
-            return none;
+            return point;
         }
 
         private ISceneSpriteLayer SpriteLayer =>
@@ -204,7 +201,7 @@ namespace ArtStudio.Controls.Workarea
                 point.y = rectangle.Bottom;
                 // Handle positions are converted from scene to screen space, because mouse
                 // coordinates are in screen pixels.
-                return this.PointToRect(Scene.Instance.PointToScreen(point), 4);
+                return this.PointToRect(Scene.Instance.PointToScreen(point), rcSize);
             }
         }
 
@@ -216,7 +213,7 @@ namespace ArtStudio.Controls.Workarea
                 sVector2 point = new sVector2();
                 point.x = rectangle.Left;
                 point.y = rectangle.Top;
-                return this.PointToRect(Scene.Instance.PointToScreen(point), 4);
+                return this.PointToRect(Scene.Instance.PointToScreen(point), rcSize);
             }
         }
 
@@ -228,7 +225,7 @@ namespace ArtStudio.Controls.Workarea
                 sVector2 point = new sVector2();
                 point.x = rectangle.Right;
                 point.y = rectangle.Bottom;
-                return this.PointToRect(Scene.Instance.PointToScreen(point), 4);
+                return this.PointToRect(Scene.Instance.PointToScreen(point), rcSize);
             }
         }
 
@@ -241,17 +238,17 @@ namespace ArtStudio.Controls.Workarea
         {
             get
             {
-                sRectangleF ef;
-                ef.Left = 0f;
-                ef.Top = 0f;
-                ef.Right = 0f;
-                ef.Bottom = 0f;
-                sRectangleF ef2 = Scene.Instance.RectToScreen(this.SpriteLayer.Rectangle);
-                ef.Left = Math.Min(ef2.Left, ef2.Right);
-                ef.Top = Math.Min(ef2.Top, ef2.Bottom);
-                ef.Right = Math.Max(ef2.Left, ef2.Right);
-                ef.Bottom = Math.Max(ef2.Top, ef2.Bottom);
-                return ef;
+                sRectangleF rect;
+                rect.Left = 0f;
+                rect.Top = 0f;
+                rect.Right = 0f;
+                rect.Bottom = 0f;
+                sRectangleF screenRect = Scene.Instance.RectToScreen(this.SpriteLayer.Rectangle);
+                rect.Left = Math.Min(screenRect.Left, screenRect.Right);
+                rect.Top = Math.Min(screenRect.Top, screenRect.Bottom);
+                rect.Right = Math.Max(screenRect.Left, screenRect.Right);
+                rect.Bottom = Math.Max(screenRect.Top, screenRect.Bottom);
+                return rect;
             }
         }
 
@@ -263,7 +260,7 @@ namespace ArtStudio.Controls.Workarea
                 sVector2 point = new sVector2();
                 point.x = rectangle.Right;
                 point.y = rectangle.Top;
-                return this.PointToRect(Scene.Instance.PointToScreen(point), 4);
+                return this.PointToRect(Scene.Instance.PointToScreen(point), rcSize);
             }
         }
     }
