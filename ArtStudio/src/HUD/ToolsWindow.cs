@@ -19,8 +19,8 @@ namespace ArtStudio.HUD{
 
             // Set after InitializeComponent so the size range is 5 to 200, replacing the
             // designer's 250 maximum.
-            sliderSize.Minimum = 5;
-            sliderSize.Maximum = 200;
+            sliderSize.Minimum = BrushManager.BrushMinSize;
+            sliderSize.Maximum = BrushManager.BrushMaxSize;
 
             sliderSize.Value = Singleton<BrushManager>.Instance.BrushSize;
 
@@ -32,10 +32,10 @@ namespace ArtStudio.HUD{
             // While this window writes the brush values, its own BrushParamsChangedNotification
             // handler skips them, so the controls are not overwritten with what they just sent.
             this.ignoreBrushChangedNotification = true;
-            Singleton<BrushManager>.Instance.BrushSize = (Single)this.sliderSize.Value;
+            Singleton<BrushManager>.Instance.BrushSize = this.sliderSize.Value;
             // The selector shows transparency in the 0 to 1 range and flow is its complement:
             // transparency 0.25 gives flow 0.75.
-            Singleton<BrushManager>.Instance.BrushFlow = (Single)(1 - this.alphaSelector.Value);
+            Singleton<BrushManager>.Instance.BrushFlow = 1 - this.alphaSelector.Value;
             Singleton<NotificationManager>.Instance.Fire(this, new BrushParamsChangedNotification());
             this.ignoreBrushChangedNotification = false;
         }

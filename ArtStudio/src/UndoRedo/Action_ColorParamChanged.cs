@@ -22,21 +22,21 @@ namespace ArtStudio.UndoRedo
 
         protected override void UndoSetControlValue()
         {
-            ColorButton Numeric = (Singleton<UndoRedoManager>.Instance.GetParamEditor(m_LayerIndex, m_ParamIndex) as ColorButton);
-            if (Numeric != null)
+            ColorButton Editor = (Singleton<UndoRedoManager>.Instance.GetParamEditor(m_LayerIndex, m_ParamIndex) as ColorButton);
+            if (Editor != null)
             {
                 // Maps w to alpha, x to red, y to green and z to blue, each scaled from 0..1 and
                 // truncated: x = 0.5 gives (int)127.5 = 127.
-                Numeric.Value = System.Drawing.Color.FromArgb((int)(m_pVecOld.w * 255), (int)(m_pVecOld.x * 255), (int)(m_pVecOld.y * 255), (int)(m_pVecOld.z * 255));
+                Editor.Value = System.Drawing.Color.FromArgb((int)(m_pVecOld.w * 255), (int)(m_pVecOld.x * 255), (int)(m_pVecOld.y * 255), (int)(m_pVecOld.z * 255));
             }
         }
 
         protected override void RedoSetControlValue()
         {
-            ColorButton Numeric = (Singleton<UndoRedoManager>.Instance.GetParamEditor(m_LayerIndex, m_ParamIndex) as ColorButton);
-            if (Numeric != null)
+            ColorButton Editor = (Singleton<UndoRedoManager>.Instance.GetParamEditor(m_LayerIndex, m_ParamIndex) as ColorButton);
+            if (Editor != null)
             {
-                Numeric.Value = System.Drawing.Color.FromArgb((int) (m_pVecNew.w*255), (int) (m_pVecNew.x*255), (int) (m_pVecNew.y*255), (int) (m_pVecNew.z*255));
+                Editor.Value = System.Drawing.Color.FromArgb((int) (m_pVecNew.w*255), (int) (m_pVecNew.x*255), (int) (m_pVecNew.y*255), (int) (m_pVecNew.z*255));
             }
         }
     }

@@ -53,7 +53,7 @@ namespace ArtStudio.UndoRedo
             m_bIsActionAdd = false;
             m_ActionName = Resources.strAction_LayerAddRemove_Remove;
             
-            ISceneLayer SceneLayer = ((IArtStudioScene)Scene.Instance).GetLayer(LayerIndex);
+            ISceneLayer SceneLayer = Scene.Instance.GetLayer(LayerIndex);
             m_LayerName = SceneLayer.Name;
             m_bVisible = SceneLayer.Visible;
             m_LayerType = SceneLayer.TypeId;
@@ -106,7 +106,7 @@ namespace ArtStudio.UndoRedo
         /// </summary>
         private void InternalUndo()
         {
-            ((IArtStudioScene)Scene.Instance).DeleteLayer(m_LayerIndex);
+            Scene.Instance.DeleteLayer(m_LayerIndex);
             UndoSetControlValue();
 			UndoRedoManager.Instance.MaskDumper.ForceReset();
         }
@@ -116,15 +116,15 @@ namespace ArtStudio.UndoRedo
         /// </summary>
         private void InternalRedo()
         {
-            ISceneLayer SceneLayer = ((IArtStudioScene)Scene.Instance).AddLayer(m_LayerName,
+            ISceneLayer SceneLayer = Scene.Instance.AddLayer(m_LayerName,
                 m_LayerType);
 
             // AddLayer appends at the end; with 3 layers and m_LayerIndex 1, the new layer at
             // index 3 is moved down to index 1.
-            if (((IArtStudioScene)Scene.Instance).LayersCount - 1 != m_LayerIndex)
+            if (Scene.Instance.LayersCount - 1 != m_LayerIndex)
             {
-                ((IArtStudioScene)Scene.Instance).MoveLayer(
-					((IArtStudioScene)Scene.Instance).LayersCount - 1, 
+                Scene.Instance.MoveLayer(
+					Scene.Instance.LayersCount - 1, 
 					m_LayerIndex);
             }
             SceneLayer.Visible = m_bVisible;
@@ -133,7 +133,7 @@ namespace ArtStudio.UndoRedo
             {
                 m_Dump.Restore(SceneLayer);
             }
-            ((IArtStudioScene)Scene.Instance).UpdateLayers();
+            Scene.Instance.UpdateLayers();
             RedoSetControlValue();
 			UndoRedoManager.Instance.MaskDumper.ForceReset();
         }

@@ -18,8 +18,7 @@ namespace ArtStudio.UndoRedo
         /// </summary>
         override protected void UndoSetControlValue()
         {
-            Control control = (Control)Singleton<UndoRedoManager>.Instance.GetLayerNameTextBox();
-            TextBox text = control as TextBox;
+            TextBox text = Singleton<UndoRedoManager>.Instance.GetLayerNameTextBox() as TextBox;
             
             // The text box shows the selected layer; another layer's name goes to the list.
             if (m_LayerIndex == Scene.Instance.SelectedLayerIndex) text.Text = m_OldName;
@@ -28,8 +27,7 @@ namespace ArtStudio.UndoRedo
 
         override protected void RedoSetControlValue()
         {
-            Control control = (Control)Singleton<UndoRedoManager>.Instance.GetLayerNameTextBox();
-            TextBox text = control as TextBox;
+            TextBox text = Singleton<UndoRedoManager>.Instance.GetLayerNameTextBox() as TextBox;
 
             if (m_LayerIndex == Scene.Instance.SelectedLayerIndex) text.Text = m_NewName;
             else Singleton<NotificationManager>.Instance.Fire(this, new LayerNameChangedNotification(m_LayerIndex, m_NewName));

@@ -48,7 +48,7 @@ namespace ArtStudio.UndoRedo
         {
             //Make sure we are working on filter layer.
             ISceneFilterLayer FilterLayer = 
-				((IArtStudioScene)Scene.Instance).GetLayer(LayerIndex) as ISceneFilterLayer;
+				Scene.Instance.GetLayer(LayerIndex) as ISceneFilterLayer;
             if (null == FilterLayer)
             {
                 return (null);
