@@ -19,11 +19,11 @@ namespace SceneManagerLib
 
 
 
-		public void OnLayerSelected(int a)
+		public void OnLayerSelected(int SelectedLayerIndex)
 		{
 			if (m_OnLayerSelectedDelegate != null)
 			{
-				m_OnLayerSelectedDelegate(a);
+				m_OnLayerSelectedDelegate(SelectedLayerIndex);
 				return;
 			}
 		}

@@ -59,7 +59,7 @@ namespace Pelravik.Common
 
                 // The array is sized to the number of "item" children, so an empty element yields
                 // an empty array, not null.
-                Array  obj = (Array)Activator.CreateInstance(pi.PropertyType, nodes.Count);
+                Array  array = (Array)Activator.CreateInstance(pi.PropertyType, nodes.Count);
                 Type t;
                 String s;
                 TypeConverter tc;
@@ -76,10 +76,10 @@ namespace Pelravik.Common
 
                     object val = tc.ConvertFromString(s);
 
-                    obj.SetValue(val, i++);
+                    array.SetValue(val, i++);
                 }
 
-                pi.SetValue(this, obj, null);
+                pi.SetValue(this, array, null);
 
                 return;
             }
@@ -117,10 +117,10 @@ namespace Pelravik.Common
 
                 if (info.PropertyType.IsArray)
                 {
-                    Array obj = (Array)info.GetValue(this, null);
+                    Array array = (Array)info.GetValue(this, null);
                     // A null array property throws here and the caller's catch turns that into a
                     // failed save.
-                    foreach (object o in obj)
+                    foreach (object o in array)
                     {
                         TypeConverter converter = TypeDescriptor.GetConverter(o.GetType());
 

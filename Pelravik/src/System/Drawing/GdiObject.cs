@@ -40,7 +40,7 @@ namespace System.Drawing
 	public class GdiPen: GdiObject
 	{
 		[System.Runtime.InteropServices.DllImport("Gdi32.dll")]
-		static extern IntPtr CreatePen(int p0,int p1,uint p2);
+		static extern IntPtr CreatePen(int fnPenStyle, int nWidth, uint crColor);
 		[StructLayout(LayoutKind.Sequential)]
 		struct LOGBRUSH
 		{
@@ -56,7 +56,7 @@ namespace System.Drawing
 			}
 		}
 		[System.Runtime.InteropServices.DllImport("Gdi32.dll")]
-		static extern IntPtr ExtCreatePen(int p0,int p1, ref LOGBRUSH p2, int p3, IntPtr p4);
+		static extern IntPtr ExtCreatePen(int dwPenStyle, int dwWidth, ref LOGBRUSH lplb, int dwStyleCount, IntPtr lpStyle);
 		/// <summary>
 		/// Pen width is truncated to an integer, and the dash style and alpha of the pen are
 		/// ignored.
@@ -164,13 +164,13 @@ namespace System.Drawing
 		private IntPtr hTheme;
 
 		[System.Runtime.InteropServices.DllImport("UxTheme.dll")]
-		private static extern int CloseThemeData(IntPtr p0);
+		private static extern int CloseThemeData(IntPtr hTheme);
 		[System.Runtime.InteropServices.DllImport("UxTheme.dll", CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
-		private static extern IntPtr OpenThemeData(IntPtr p0, string p1);
+		private static extern IntPtr OpenThemeData(IntPtr hwnd, string pszClassList);
 		[System.Runtime.InteropServices.DllImport("UxTheme.dll")]
-		private static extern int DrawThemeBackground(IntPtr p0, IntPtr p1, int p2, int p3, ref GDI.RECT p4, ref GDI.RECT p5);
+		private static extern int DrawThemeBackground(IntPtr hTheme, IntPtr hdc, int iPartId, int iStateId, ref GDI.RECT pRect, ref GDI.RECT pClipRect);
 		[System.Runtime.InteropServices.DllImport("UxTheme.dll", CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
-		private static extern int DrawThemeText(IntPtr p0, IntPtr p1, int p2, int p3, string p4, int p5, uint p6, uint p7, ref GDI.RECT p8);
+		private static extern int DrawThemeText(IntPtr hTheme, IntPtr hdc, int iPartId, int iStateId, string pszText, int iCharCount, uint dwTextFlags, uint dwTextFlags2, ref GDI.RECT pRect);
 
 
 		/// <summary>
