@@ -634,7 +634,7 @@ namespace ArtStudio.Managers {
 				}
 				// A zero fps divides by zero in double arithmetic, giving an infinite offset;
 				// totalFrames is then 0 and the loop never runs.
-				double timeOffset = (double) 1 / (double) animFps;
+				double timeOffset = 1.0 / animFps;
 				// The loop blend takes at most one second and never more than half the duration. A
 				// 1 s animation gets a 0.5 s blend, and a duration of 0 gives 0 blend frames and 0
 				// total frames, so nothing is rendered.
