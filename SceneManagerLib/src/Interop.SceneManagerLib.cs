@@ -6,7 +6,7 @@ namespace SceneManagerLib
     using System.Runtime.InteropServices;
     using System.Runtime.InteropServices.ComTypes;
 
-    [ComImport, Guid("57B34B9B-44F6-4443-B921-307197E0A60A"), TypeLibType((short) 0x10c0)]
+    [ComImport, Guid("57B34B9B-44F6-4443-B921-307197E0A60A"), TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable)]
     public interface IGfx
     {
         [DispId(0x60020000), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
@@ -29,7 +29,7 @@ namespace SceneManagerLib
         void DrawImage([In] uint hTexture, [In] sRectangleF Rect, [In] uint Color);
     }
 
-    [ComImport, TypeLibType((short) 0x10c0), Guid("CF286627-FD12-4D7A-98EC-5C701C3ECBB8")]
+    [ComImport, TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable), Guid("CF286627-FD12-4D7A-98EC-5C701C3ECBB8")]
     public interface ISceneEffect
     {
         [DispId(0x60020000)]
@@ -55,7 +55,7 @@ namespace SceneManagerLib
     /// The ISceneParameter members are repeated in the base order so the vtable slots line up.
     /// Declaring this interface's own members first would misroute every call.
     /// </summary>
-    [ComImport, TypeLibType((short) 0x10c0), Guid("E0352BF7-6ECC-4F55-BFCC-1C45AB0B4BA2")]
+    [ComImport, TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable), Guid("E0352BF7-6ECC-4F55-BFCC-1C45AB0B4BA2")]
     public interface ISceneEffectParameter : ISceneParameter
     {
         [DispId(0x60020000)]
@@ -94,7 +94,7 @@ namespace SceneManagerLib
     /// does not inherit its base interface's vtable slots. Dropping or reordering them would shift
     /// every filter-specific slot and call the wrong native method.
     /// </summary>
-    [ComImport, ComConversionLoss, Guid("456F9AC5-91F7-4F0B-BF1E-CB52B6BB52B0"), TypeLibType((short) 0x10c0)]
+    [ComImport, ComConversionLoss, Guid("456F9AC5-91F7-4F0B-BF1E-CB52B6BB52B0"), TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable)]
     public interface ISceneFilterLayer : ISceneLayer
     {
         /// <summary>
@@ -157,7 +157,7 @@ namespace SceneManagerLib
     /// Member order here sets the vtable order the native object expects. Add members only at the
     /// end, never between existing ones.
     /// </summary>
-    [ComImport, Guid("DD16CE45-8B51-47BA-92C7-DDDE4DCE40F2"), TypeLibType((short) 0x10c0)]
+    [ComImport, Guid("DD16CE45-8B51-47BA-92C7-DDDE4DCE40F2"), TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable)]
     public interface ISceneLayer
     {
         [DispId(0x60020000)]
@@ -176,7 +176,7 @@ namespace SceneManagerLib
         ISceneParameter GetParameterByName([MarshalAs(UnmanagedType.BStr), In] string paramName);
     }
 
-    [ComImport, TypeLibType((short) 0x10c0), Guid("514993B6-1E3D-4ABD-A219-A2F8530F2735")]
+    [ComImport, TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable), Guid("514993B6-1E3D-4ABD-A219-A2F8530F2735")]
     public interface ISceneLoadingInfo
     {
         /// <summary>
@@ -202,7 +202,7 @@ namespace SceneManagerLib
     /// Derived parameter interfaces copy these four members in this exact order. Any change here
     /// must be repeated in ISceneEffectParameter.
     /// </summary>
-    [ComImport, Guid("126823E2-6F84-43D9-8454-842E819CC9F0"), TypeLibType((short) 0x10c0)]
+    [ComImport, Guid("126823E2-6F84-43D9-8454-842E819CC9F0"), TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable)]
     public interface ISceneParameter
     {
         [DispId(0x60020000)]
@@ -220,7 +220,7 @@ namespace SceneManagerLib
     /// As with the filter layer, the base members are repeated first so the vtable matches.
     /// Removing any of them would break calls to the sprite members that follow.
     /// </summary>
-    [ComImport, TypeLibType((short) 0x10c0), Guid("D80DFE5C-9B7C-4C5D-96B3-153F5C86BF39")]
+    [ComImport, TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable), Guid("D80DFE5C-9B7C-4C5D-96B3-153F5C86BF39")]
     public interface ISceneSpriteLayer : ISceneLayer
     {
         [DispId(0x60020000)]
@@ -269,7 +269,7 @@ namespace SceneManagerLib
     /// This is a dispatch-only source interface, so events are routed by DispId, not by slot.
     /// OnLayerSelected must keep DispId 1.
     /// </summary>
-    [ComImport, Guid("8FD45343-935A-4761-A471-65567274C25B"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType((short) 0x1000)]
+    [ComImport, Guid("8FD45343-935A-4761-A471-65567274C25B"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType(TypeLibTypeFlags.FDispatchable)]
     public interface _IArtStudioSceneEvents
     {
         [DispId(1), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
